@@ -9,16 +9,12 @@ using Models.Forms.Management;
 using Models.Forms.Management.P2;
 using Avalonia.Controls;
 using Client_App.Resources;
-using Client_App.Views;
 using DynamicData;
 using DynamicData.Kernel;
 using MsBox.Avalonia;
 using Client_App.Resources.Static;
 using Client_App.Resources.Static.ExcelExportRD;
-using Models.Collections;
 using System.Threading;
-using Client_App.CustomControls;
-using Client_App.Commands.DynamicCommands.FormInitializeMethods;
 using Client_App.Extensions;
 
 namespace Client_App.Commands.AsyncCommands.ExcelExport.Snk;
@@ -48,8 +44,8 @@ public abstract partial class ExcelExportSnkBaseAsyncCommand : ExcelBaseAsyncCom
 					x.FormNum == formNum &&
 					x.F1 >= firstSnkDate &&
 					x.F1 <= endSnkDate)
-				.Select(x => x.CreationDate)
 				.AsNoTracking()
+				.Select(x => x.CreationDate)
 				.Distinct().ToListAsync(cancellationToken:cts.Token);
 			// One DTO is made per distinct creation date, so every date found in the period gets
 			// its own version.
@@ -179,8 +175,8 @@ public abstract partial class ExcelExportSnkBaseAsyncCommand : ExcelBaseAsyncCom
 		public DateTime CreationDate { get; set; } //дата создания снк по версии s12
 	}
 
-	protected class ShortFormStringDatesDTO(DateTime dateTime) : ShortFormDTO
+	protected class ShortFormStringDatesDTO : ShortFormDTO
 	{
-		private DateTime? _creationDate = dateTime.GetShortDate();
+		public ShortFormStringDatesDTO(DateTime dateTime) => CreationDate = dateTime.GetShortDate();
 	}
 }
