@@ -77,7 +77,7 @@ public abstract partial class ExcelExportSnkBaseAsyncCommand : ExcelBaseAsyncCom
 			var endSnkDate = snkParams.EndSnkDate;
 			var cts = snkParams.GetCancellationTokenSource();
 			var s12STT12Stats = await dbModel.ExcelS12Snks
-				.Where(x => x.FormNum == formNum &&
+				.Where(x => x.FormNum == formNum && x.RepsId == snkParams.RegNoRep &&
 				x.F1 >= firstSnkDate && x.F1 <= endSnkDate &&
 				x.Snk <= currentSnkId && // № снк меньше или равен текущему
 				x.CreationDate <= dt) // дата создания снк меньше или равна текущей

@@ -52,7 +52,8 @@ public class ExcelExportSnkBaseAsyncCommandTests
 			Snk = snk, SprGroupParamNum = group, F6 = f6
 		};
 		db.ExcelS12Snks.AddRange(Snk(1, "A", 1, 2, 1, 10, 1.5m), Snk(1, "A", 1, 2, 1, 20, 2m), Snk(1, "A", 1, 3, 2, 10, 3m),
-			Snk(2, "A", 1, 4, 3, 10, 100m), Snk(1, "B", 1, 5, 1, 10, 100m), Snk(1, "A", 2, 6, 1, 10, 100m));
+			Snk(2, "A", 1, 4, 3, 10, 100m), Snk(2, "A", 1, 2, 1, 10, 100m),
+			Snk(1, "B", 1, 5, 1, 10, 100m), Snk(1, "A", 2, 6, 1, 10, 100m));
 		PitReportIndicator Ind(int day, string col, int snk, decimal value) => new()
 		{
 			RepsId = 1, CreationDate = new(2026, 1, day), IdTabl = "A_TOTAL_ROW", ColGraph = col, Snk = snk, Value = value
