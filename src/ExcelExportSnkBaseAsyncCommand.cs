@@ -25,7 +25,7 @@ namespace Client_App.Commands.AsyncCommands.ExcelExport.Snk;
 /// </summary>
 public abstract partial class ExcelExportSnkBaseAsyncCommand : ExcelBaseAsyncCommand
 {
-	#region [Методы экcпорта]
+	#region [Методы экспорта]
 	/******* ЭТАП 0 ********/
 	protected async Task<List<ShortFormDTO>> GetShortFormReportsDTO(int repsId, string formNum, SnkParamsDto snkParams)
 	{
